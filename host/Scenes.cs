@@ -45,7 +45,9 @@ public static class Scenes
 		engineNoise.clip = AudioClip.Create( "Engine", 44100, 44100 );
 		engineNoise.loop = true;
 		GameObject graphics = Child( player, "Graphics", Vector3.zero );
-		Child( graphics, "WingTip", new Vector3( 20, 0, 0 ) ).AddComponent<C_WingTip>().m_pC_AlignmentTracker = tracker;
+		C_WingTip wingTip = Child( graphics, "WingTip", new Vector3( 20, 0, 0 ) ).AddComponent<C_WingTip>();
+		wingTip.m_Rot = 1;
+		wingTip.m_pC_AlignmentTracker = tracker;
 		GameObject engineGlow = Child( graphics, "EngineGlow", new Vector3( 0, 0, -10 ) );
 		GameObject cam = Child( player, "Camera", new Vector3( 0, 60, -200 ) );
 		Camera camera = cam.AddComponent<Camera>();
