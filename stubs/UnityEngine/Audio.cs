@@ -57,7 +57,12 @@ namespace UnityEngine
 		{
 			m_OneShot -= step;
 			if ( !m_Playing || clip == null ) { return; }
-			if ( m_Delay > 0 ) { m_Delay -= step; return; }
+			if ( m_Delay > 0 )
+			{
+				m_Delay -= step;
+				if ( m_Delay > 0 ) { return; }
+				step = -m_Delay;
+			}
 			m_Position += step * clip.frequency * pitch;
 			if ( m_Position >= clip.samples )
 			{
