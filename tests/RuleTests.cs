@@ -17,9 +17,9 @@ public class RuleTests
 		GameObject parent = new GameObject( "parent" );
 		pm.NewPathPoint( new Vector3( 500, 100, 5000 ), parent, 100 );
 		Assert.Empty( pm.m_PathList );
-		pm.NewPathPoint( new Vector3( 500, 100, 5500 ), parent, 110 );
-		pm.NewPathPoint( new Vector3( 500, 100, 5500 ), parent, 121 );
-		Assert.Equal( new[] { new Vector3( 500, 102, 5500 ) }, pm.m_PathList );
+		pm.NewPathPoint( new Vector3( 500, 100, 10450 ), parent, 209 );
+		pm.NewPathPoint( new Vector3( 500, 100, 10450 ), parent, 220 );
+		Assert.Equal( new[] { new Vector3( 500, 102, 10450 ) }, pm.m_PathList );
 		Assert.Empty( Play.Named( "P_TimeAdd(Clone)" ) );
 		for ( int i = 0; i < 30; i++ ) { pm.NewPathPoint( new Vector3( 500, 100, 11000 + i * 550 ), parent, 220 + i * 11 ); }
 		Assert.NotEmpty( Play.Named( "P_TimeAdd(Clone)" ) );
@@ -115,7 +115,7 @@ public class RuleTests
 		C_SunManager sun = C_SunManager.m_Instance;
 		sun.TIME = 23.999f;
 		Engine.Step( 0.02f );
-		Assert.InRange( sun.TIME, 0, 0.01f );
+		Assert.Equal( 0.001f, sun.TIME, 4 );
 		sun.m_Freeze = true;
 		sun.TIME = 8.5f;
 		Engine.Step( 0.02f );
