@@ -50,11 +50,14 @@ public class JobTests
 		Assert.True( Ui.m_TimeOut );
 		Assert.True( music.m_Pitch < 1 );
 		Assert.Null( Application.loadedLevelName );
+		GameObject persist = Play.One<P_PersistChecker>().m_pPersistPrefab;
 		Play.For( 1 );
 		Assert.Equal( "__EndGame", Application.loadedLevelName );
 		Assert.Equal( (int)Ui.m_Dist - 100, C_Persist.m_Instance.m_DistanceTravelled );
-		Assert.Single( Object.FindObjectsOfType<C_Persist>() );
 		Assert.Empty( Object.FindObjectsOfType<C_UIDisplay>() );
+		new GameObject( "PersistChecker" ).AddComponent<P_PersistChecker>().m_pPersistPrefab = persist;
+		Engine.Step( 0.02f );
+		Assert.Single( Object.FindObjectsOfType<C_Persist>() );
 	}
 
 	[Fact]

@@ -170,4 +170,28 @@ public class RuleTests
 		Play.For( 0.1f );
 		Assert.Equal( new[] { 4, 4, 5, 5, 6, 6 }, loader.m_ChunkList.Select( c => int.Parse( c.name.Substring( c.name.IndexOf( "_Z=" ) + 3 ) ) ).OrderBy( z => z ) );
 	}
+
+	[Fact]
+	public void AChunkBlendsToTheNextLayerPastTheTransitionAndWallsItsEdges()
+	{
+		Play.Scene( "game" );
+		Engine.Step( 0.02f );
+		C_VoxChunkLocalGenerator gen = C_VoxChunkLocalGenerator.m_Instance;
+		C_VoxChunk chunk = Play.Spawn( gen.m_pChunkPrefab, Vector3.zero ).GetComponent<C_VoxChunk>();
+		Vector3[][] meshes = new Vector3[3][];
+		int[,] layers = { { 9, 2, 100000 }, { 2, 2, 100000 }, { 9, 2, 0 } };
+		for ( int i = 0; i < 3; i++ )
+		{
+			gen.m_WhichLayer = layers[i, 0];
+			gen.m_WhichLayerNext = layers[i, 1];
+			gen.m_NextSwop = layers[i, 2];
+			gen.m_TransitionSize = 1;
+			chunk.Build( new Vector3( 22, 8, 22 ), new Vector3( 0, 0, 3 ), 50 );
+			meshes[i] = chunk.GetComponent<MeshFilter>().mesh.vertices;
+			Assert.Same( chunk.GetComponent<MeshFilter>().mesh, chunk.GetComponent<MeshCollider>().sharedMesh );
+		}
+		Assert.NotEqual( meshes[0], meshes[1] );
+		Assert.Equal( meshes[1], meshes[2] );
+		Assert.Contains( meshes[0], v => v.y == 0 && v.x == 0 );
+	}
 }
