@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal static List<GameObject> m_ToDestroy = new List<GameObject>();
 		internal static List<Routine> m_Routines = new List<Routine>();
 		internal static List<Invoke> m_Invokes = new List<Invoke>();
-		static Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<string, MethodInfo> m_Methods = new Dictionary<string, MethodInfo>();
 
 		public static GameObject Prefab( GameObject root )
 		{
@@ -130,13 +130,13 @@ namespace UnityEngine
 		{
 			string key = c.GetType().FullName + "." + method;
 			MethodInfo info;
-			if ( !s_Methods.TryGetValue( key, out info ) )
+			if ( !m_Methods.TryGetValue( key, out info ) )
 			{
 				for ( Type t = c.GetType(); t != null && info == null; t = t.BaseType )
 				{
 					info = t.GetMethod( method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null );
 				}
-				s_Methods[key] = info;
+				m_Methods[key] = info;
 			}
 			if ( info == null ) { return null; }
 			try { return info.Invoke( c, null ); }
@@ -174,24 +174,24 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<string> s_Pressed = new HashSet<string>();
-		static Dictionary<string, float> s_Axes = new Dictionary<string, float>();
+		static HashSet<string> m_Pressed = new HashSet<string>();
+		static Dictionary<string, float> m_Axes = new Dictionary<string, float>();
 
-		public static bool GetButtonDown( string buttonName ) { return s_Pressed.Contains( buttonName ); }
-		public static bool GetKeyDown( KeyCode key ) { return s_Pressed.Contains( key.ToString() ); }
+		public static bool GetButtonDown( string buttonName ) { return m_Pressed.Contains( buttonName ); }
+		public static bool GetKeyDown( KeyCode key ) { return m_Pressed.Contains( key.ToString() ); }
 
 		public static float GetAxis( string axisName )
 		{
 			float value;
-			s_Axes.TryGetValue( axisName, out value );
+			m_Axes.TryGetValue( axisName, out value );
 			return value;
 		}
 
 		// For the host: a button or key name held down for the next frame, and an axis held.
-		public static void Press( string name ) { s_Pressed.Add( name ); }
-		public static void SetAxis( string axisName, float value ) { s_Axes[axisName] = value; }
+		public static void Press( string name ) { m_Pressed.Add( name ); }
+		public static void SetAxis( string axisName, float value ) { m_Axes[axisName] = value; }
 
-		internal static void Clear() { s_Pressed.Clear(); }
+		internal static void Clear() { m_Pressed.Clear(); }
 	}
 
 	public static class Debug

@@ -183,17 +183,17 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int s_Seed;
-		static System.Random s_Random = new System.Random();
+		static int m_Seed;
+		static System.Random m_Random = new System.Random();
 
 		public static int seed
 		{
-			get { return s_Seed; }
-			set { s_Seed = value; s_Random = new System.Random( value ); }
+			get { return m_Seed; }
+			set { m_Seed = value; m_Random = new System.Random( value ); }
 		}
 
 		// The top is left out.
-		public static int Range( int min, int max ) { return max > min ? s_Random.Next( min, max ) : min; }
-		public static float Range( float min, float max ) { return min + (float)s_Random.NextDouble() * ( max - min ); }
+		public static int Range( int min, int max ) { return max > min ? m_Random.Next( min, max ) : min; }
+		public static float Range( float min, float max ) { return min + (float)m_Random.NextDouble() * ( max - min ); }
 	}
 }

@@ -52,14 +52,14 @@ namespace UnityEngine
 
 	public static class Shader
 	{
-		static Dictionary<string, float> s_Globals = new Dictionary<string, float>();
+		static Dictionary<string, float> m_Globals = new Dictionary<string, float>();
 
-		public static void SetGlobalFloat( string propertyName, float value ) { s_Globals[propertyName] = value; }
+		public static void SetGlobalFloat( string propertyName, float value ) { m_Globals[propertyName] = value; }
 
 		public static float GetGlobalFloat( string propertyName )
 		{
 			float value;
-			s_Globals.TryGetValue( propertyName, out value );
+			m_Globals.TryGetValue( propertyName, out value );
 			return value;
 		}
 	}
