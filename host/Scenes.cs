@@ -119,9 +119,9 @@ public static class Scenes
 
 		C_PowerupManager powerups = new GameObject( "PowerupManager" ).AddComponent<C_PowerupManager>();
 		powerups.m_PowerUpSpacing = 11;
-		powerups.m_PrefabTimeAdd = Pickup<C_Powerup>( "P_TimeAdd", explosion, tempSound );
-		powerups.m_PrefabHigh = Pickup<C_Powerup>( "P_High", explosion, tempSound );
-		powerups.m_PrefabBad = Pickup<C_PowerDown>( "P_Bad", explosion, tempSound );
+		powerups.m_PrefabTimeAdd = Pickup( "P_TimeAdd", false, explosion, tempSound );
+		powerups.m_PrefabHigh = Pickup( "P_High", false, explosion, tempSound );
+		powerups.m_PrefabBad = Pickup( "P_Bad", true, explosion, tempSound );
 		powerups.m_PrefabBarrier = Engine.Prefab( new GameObject( "P_Barrier" ) );
 
 		C_SunManager sun = new GameObject( "SunManager" ).AddComponent<C_SunManager>();
@@ -238,21 +238,23 @@ public static class Scenes
 	}
 
 	// C_Powerup and C_PowerDown destroy their parent, so each sits on a child of the prefab's root.
-	static GameObject Pickup<T>( string name, GameObject explosion, GameObject tempSound ) where T : MonoBehaviour, new()
+	static GameObject Pickup( string name, bool hazard, GameObject explosion, GameObject tempSound )
 	{
 		GameObject root = new GameObject( name );
-		MonoBehaviour pickup = Child( root, "Pickup", Vector3.zero ).AddComponent<T>();
-		if ( pickup is C_Powerup )
+		GameObject child = Child( root, "Pickup", Vector3.zero );
+		if ( hazard )
 		{
-			((C_Powerup)pickup).m_Rot = 1;
-			((C_Powerup)pickup).m_PrefabExplosion = explosion;
-			((C_Powerup)pickup).m_pTempSound = tempSound;
+			C_PowerDown powerDown = child.AddComponent<C_PowerDown>();
+			powerDown.m_Rot = 1;
+			powerDown.m_PrefabExplosion = explosion;
+			powerDown.m_pTempSound = tempSound;
 		}
 		else
 		{
-			((C_PowerDown)pickup).m_Rot = 1;
-			((C_PowerDown)pickup).m_PrefabExplosion = explosion;
-			((C_PowerDown)pickup).m_pTempSound = tempSound;
+			C_Powerup powerup = child.AddComponent<C_Powerup>();
+			powerup.m_Rot = 1;
+			powerup.m_PrefabExplosion = explosion;
+			powerup.m_pTempSound = tempSound;
 		}
 		return Engine.Prefab( root );
 	}

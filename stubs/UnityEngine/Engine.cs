@@ -40,8 +40,7 @@ namespace UnityEngine
 
 		public static void Clear()
 		{
-			foreach ( GameObject g in m_Objects ) { g.m_Destroyed = true; g.m_Components.ForEach( c => c.m_Destroyed = true ); }
-			m_Objects.Clear();
+			new List<GameObject>( m_Objects ).ForEach( Remove );
 			m_ToDestroy.Clear();
 			m_Routines.Clear();
 			m_Invokes.Clear();
