@@ -167,13 +167,13 @@ public class C_SunManager : MonoBehaviour
     {
         float distSun = 4500.0f;
         // Hours become an angle over a full turn: 6 is a quarter turn, putting the sun at z +4500
-        // and y 0 relative to the tracker.
+        // and y 0 relative to the tracker, and 12 half a turn, putting it at y +4500.
         float RotationDegree = (TIME / 24.0f);
         RotationDegree *= (2.0f * Mathf.PI);
         Vector3 sunPos;
         sunPos.x = 500.0f;
         sunPos.z = distSun * Mathf.Sin(RotationDegree);
-        sunPos.y = distSun * Mathf.Cos(RotationDegree); ;
+        sunPos.y = -distSun * Mathf.Cos(RotationDegree); ;
         sunPos.z += (C_AlignmentTracker.m_Instance.transform.position.z);
         m_pSunSphere.transform.position = sunPos;
 
@@ -182,7 +182,7 @@ public class C_SunManager : MonoBehaviour
         // The moon sits half a turn from the sun, so one is above the horizon when the other is
         // below.
         moonPos.z = distSun * Mathf.Sin(RotationDegree + Mathf.PI);
-        moonPos.y = distSun * Mathf.Cos(RotationDegree + Mathf.PI); ;
+        moonPos.y = -distSun * Mathf.Cos(RotationDegree + Mathf.PI); ;
         moonPos.z += (C_AlignmentTracker.m_Instance.transform.position.z);
         m_pSkyGlow.transform.position = moonPos;
 
@@ -198,10 +198,11 @@ public class C_SunManager : MonoBehaviour
             resultant = moonPos - C_AlignmentTracker.m_Instance.transform.position;
         }
 
-        // The angle of the sun or moon in the Y-Z plane, shifted a quarter turn and converted to
-        // degrees, with 180 added so the light points back toward the tracker rather than away.
+        // The angle of the sun or moon in the Y-Z plane, shifted back a quarter turn so the light
+        // would point at it, converted to degrees, with 180 added so the light points back toward
+        // the tracker rather than away.
         newRot.x = (float)Math.Atan2(resultant.z, resultant.y);
-        newRot.x += (1.570796f);
+        newRot.x -= (1.570796f);
         newRot.x *= (180.0f / Mathf.PI);
         newRot.x += (180.0f);
         newRot.z = 60.0f;
@@ -387,7 +388,7 @@ public class C_SunManager : MonoBehaviour
         // zenithAngle maps theta in radians onto a 93.885-degree-based scale; theta 0 gives
         // 93.885.
         float zenithAngle = (float)(93.885F - ((m_fTheta / Mathf.PI) * 162.0F));
-        float opticalAirMass = 1.0f / (Mathf.Cos(m_fTheta) + 0.15f * zenithAngle);
+        float opticalAirMass = 1.0f / (Mathf.Cos(m_fTheta) + 0.15f * Mathf.Pow(zenithAngle, -1.253f));
         for (int i = 0; i < 3; i++)
         {
             extMol = Mathf.Exp(-opticalAirMass * 0.0087350001f * ((1 - m_vDirection.y) * rayleighLevel) * Mathf.Pow(wavelength[i], -4.08F));

@@ -251,10 +251,14 @@ public class JobTests
 		C_SunManager sun = C_SunManager.m_Instance;
 		Assert.Equal( 6.1f, sun.TIME, 3 );
 		float turn = sun.TIME / 24 * 2 * Mathf.PI;
-		Assert.Equal( 4500 * Mathf.Cos( turn ), sun.m_pSunSphere.transform.position.y, 1 );
+		Assert.Equal( -4500 * Mathf.Cos( turn ), sun.m_pSunSphere.transform.position.y, 1 );
 		Assert.Equal( Craft.position.z + 4500 * Mathf.Sin( turn ), sun.m_pSunSphere.transform.position.z, 1 );
 		Assert.Equal( -sun.m_pSunSphere.transform.position.y, sun.m_pSkyGlow.transform.position.y, 1 );
 		Assert.Equal( Color.Lerp( Color.black, sun.m_SunDawnDuskColor, 0.1f ).r, sun.m_pLight.GetComponent<Light>().color.r, 3 );
+		sun.TIME = 9;
+		sun.SetPosition3();
+		Vector3 sunToCraft = Craft.position - sun.m_pSunSphere.transform.position;
+		Assert.True( sunToCraft.y < 0 && Vector3.Distance( sunToCraft.normalized, sun.m_pLight.transform.forward ) < 0.001f );
 		sun.TIME = 9;
 		sun.SetPosition2();
 		Assert.Equal( -50, sun.m_Sunangle, 3 );
