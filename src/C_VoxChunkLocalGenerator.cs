@@ -229,6 +229,8 @@ public class C_VoxChunkLocalGenerator : MonoBehaviour {
 		{
 			for(int i=0;i<temporaryList.Count;i++)
 			{
+				// A mesh made at run time is not freed with its game object.
+				Destroy(temporaryList[i].GetComponent<MeshFilter>().mesh);
 				Destroy(temporaryList[i]);
 				// Removed from the list after Destroy so ChunkExists stops matching the name and
 				// the row could be rebuilt.

@@ -80,6 +80,8 @@ public class C_VoxChunkLocalLoader : MonoBehaviour {
 		{
 			for(int i=0;i<temporaryList.Count;i++)
 			{
+				// A mesh made at run time is not freed with its game object.
+				Destroy(temporaryList[i].GetComponent<MeshFilter>().mesh);
 				Destroy(temporaryList[i]);
 				m_ChunkList.Remove(temporaryList[i]);
 			}

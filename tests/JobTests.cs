@@ -64,8 +64,11 @@ public class JobTests
 	public void TerrainStreamsAlongTheCamerasColumnWithGatesAndLayerKeys()
 	{
 		Play.Scene( "game" );
-		Play.For( 25 );
+		Play.For( 1 );
 		C_VoxChunkLocalGenerator gen = C_VoxChunkLocalGenerator.m_Instance;
+		Mesh culled = gen.m_ChunkList[0].GetComponent<MeshFilter>().mesh;
+		Play.For( 24 );
+		Assert.False( culled );
 		int row = gen.m_CamChunkZ;
 		Assert.Equal( Enumerable.Range( row - 2, 5 ).Select( z => "VoxChunk_X=0_Z=" + z ), gen.m_ChunkList.Select( c => c.name ) );
 		Assert.All( gen.m_ChunkList, c => Assert.NotEmpty( c.GetComponent<MeshFilter>().mesh.vertices ) );
@@ -121,6 +124,10 @@ public class JobTests
 			Assert.Equal( 1, Program.ChunksWithMesh() );
 			Assert.Equal( 4, Object.FindObjectsOfType<MeshCollider>().Length );
 		}
+		Mesh loaded = GameObject.Find( "VoxChunk_X=0_Z=0" ).GetComponent<MeshFilter>().mesh;
+		Play.One<C_VoxChunkLocalLoader>().m_pCamera.position = new Vector3( 0, 0, 5 * 1100 );
+		Engine.Step( 0.02f );
+		Assert.False( loaded );
 	}
 
 	[Fact]

@@ -161,8 +161,8 @@ public class RuleTests
 		File.WriteAllBytes( dir + "/SavedChunks/VoxChunk_X=1_Z=0", new byte[] { 1, 0, 0, 0, 0, 0, 0, 0, 0 } );
 		Play.Scene( "load", dir );
 		Play.For( 0.2f );
-		Mesh prefabMesh = Play.One<C_VoxChunkLoader>().m_pChunkPrefab.GetComponent<MeshFilter>().mesh;
-		Assert.Equal( 4, Object.FindObjectsOfType<MeshFilter>().Count( f => f.mesh == prefabMesh ) );
+		Mesh prefabMesh = Play.One<C_VoxChunkLoader>().m_pChunkPrefab.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal( 4, Object.FindObjectsOfType<MeshFilter>().Count( f => f.sharedMesh == prefabMesh ) );
 		Play.Scene( "localload", dir );
 		C_VoxChunkLocalLoader loader = Play.One<C_VoxChunkLocalLoader>();
 		Play.For( 0.1f );

@@ -30,8 +30,12 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// Takes effect at the end of the frame.
-		public static void Destroy( Object obj ) { Engine.m_ToDestroy.Add( (GameObject)obj ); }
+		// A game object goes at the end of the frame, a mesh at once.
+		public static void Destroy( Object obj )
+		{
+			if ( obj is GameObject ) { Engine.m_ToDestroy.Add( (GameObject)obj ); }
+			else { obj.m_Destroyed = true; }
+		}
 
 		public static void DontDestroyOnLoad( Object target ) { ((GameObject)target).m_Kept = true; }
 

@@ -77,11 +77,23 @@ namespace UnityEngine
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public int[] triangles = new int[0];
+		internal MeshFilter m_Owner;
 	}
 
+	// As in Unity, reading mesh gives the filter its own copy of a mesh that it shares with others.
 	public class MeshFilter : Component
 	{
-		public Mesh mesh;
+		public Mesh sharedMesh;
+
+		public Mesh mesh
+		{
+			get
+			{
+				if ( sharedMesh && !ReferenceEquals( sharedMesh.m_Owner, this ) ) { sharedMesh = new Mesh { vertices = sharedMesh.vertices, triangles = sharedMesh.triangles, m_Owner = this }; }
+				return sharedMesh;
+			}
+			set { sharedMesh = value; if ( value ) { value.m_Owner = this; } }
+		}
 	}
 
 	public class MeshCollider : Component
