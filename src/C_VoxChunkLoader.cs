@@ -49,6 +49,7 @@ public class C_VoxChunkLoader : MonoBehaviour {
 				yield return download;
 
 				Mesh mesh = MeshSerializer.ReadMeshFromWWW( download );
+				download.Dispose();
 
 				// On a failed read the chunk object is kept, just with the prefab's own mesh.
 				if( !mesh )

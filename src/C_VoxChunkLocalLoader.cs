@@ -154,6 +154,7 @@ public class C_VoxChunkLocalLoader : MonoBehaviour {
 		yield return download;
 		
 		Mesh mesh = MeshSerializer.ReadMeshFromWWW( download );
+		download.Dispose();
 		
 		if( !mesh )
 		{

@@ -101,8 +101,8 @@ namespace UnityEngine
 		public Mesh sharedMesh;
 	}
 
-	// Reads a file:// URL at once; error is set when the file can't be read.
-	public class WWW
+	// Reads a file:// URL at once; error is set when the file can't be read. Dispose lets go of the bytes.
+	public class WWW : IDisposable
 	{
 		public byte[] bytes;
 		public string error;
@@ -113,6 +113,8 @@ namespace UnityEngine
 			try { bytes = File.ReadAllBytes( url.StartsWith( "file://" ) ? url.Substring( 7 ) : url ); }
 			catch ( Exception e ) { error = e.Message; }
 		}
+
+		public void Dispose() { bytes = null; }
 	}
 
 	public class WaitForSeconds
