@@ -49,11 +49,6 @@ public class C_PowerupManager : MonoBehaviour
 			
 			float whichdif = 10000;
 			
-			float mult = C_VoxChunkLocalGenerator.m_Instance.m_Scale;
-			
-			// thresh is not used below.
-			float thresh = m_PowerUpSpacing*mult;
-			
 			int index = -1;
 			
 			for ( int i=0; i<m_PathList.Count; i++ )

@@ -173,7 +173,7 @@ public class C_SunManager : MonoBehaviour
         Vector3 sunPos;
         sunPos.x = 500.0f;
         sunPos.z = distSun * Mathf.Sin(RotationDegree);
-        sunPos.y = -distSun * Mathf.Cos(RotationDegree); ;
+        sunPos.y = -distSun * Mathf.Cos(RotationDegree);
         sunPos.z += (C_AlignmentTracker.m_Instance.transform.position.z);
         m_pSunSphere.transform.position = sunPos;
 
@@ -182,7 +182,7 @@ public class C_SunManager : MonoBehaviour
         // The moon sits half a turn from the sun, so one is above the horizon when the other is
         // below.
         moonPos.z = distSun * Mathf.Sin(RotationDegree + Mathf.PI);
-        moonPos.y = -distSun * Mathf.Cos(RotationDegree + Mathf.PI); ;
+        moonPos.y = -distSun * Mathf.Cos(RotationDegree + Mathf.PI);
         moonPos.z += (C_AlignmentTracker.m_Instance.transform.position.z);
         m_pSkyGlow.transform.position = moonPos;
 
@@ -297,17 +297,17 @@ public class C_SunManager : MonoBehaviour
         float solarLongitude = 0.0f;
         // day, GMT and solarLongitude are fixed, so the correction terms are constant and
         // timeOfDay is fTime plus a fixed offset.
-        float timeOfDay = fTime + 0.170f * Mathf.Sin((4 * (float)System.Math.PI * ((float)day - 80.0F)) / 373.0F) - 0.129F * Mathf.Sin((2 * (float)System.Math.PI * ((float)day - 8.0F)) / 355.0F) + 12.0F * ((float)GMT - solarLongitude) / (float)System.Math.PI;
-        float solarDeclinationAngle = (0.4093f * Mathf.Sin((2 * (float)System.Math.PI * ((float)day - 81.0f)) / 368.0F));
+        float timeOfDay = fTime + 0.170f * Mathf.Sin((4 * Mathf.PI * (day - 80.0F)) / 373.0F) - 0.129F * Mathf.Sin((2 * Mathf.PI * (day - 8.0F)) / 355.0F) + 12.0F * (GMT - solarLongitude) / Mathf.PI;
+        float solarDeclinationAngle = (0.4093f * Mathf.Sin((2 * Mathf.PI * (day - 81.0f)) / 368.0F));
         float solarLatitude = 0.87266463f;
         float sinLat = Mathf.Sin(solarLatitude);
         float cosLat = Mathf.Cos(solarLatitude);
         float sinAngle = Mathf.Sin(solarDeclinationAngle);
         float cosAngle = Mathf.Cos(solarDeclinationAngle);
-        float sinPi12Timeofday = Mathf.Sin((((float)System.Math.PI) * (float)(timeOfDay)) / 12.0F);
-        float cosPi12Timeofday = Mathf.Cos((((float)System.Math.PI) * (float)(timeOfDay)) / 12.0F);
+        float sinPi12Timeofday = Mathf.Sin((Mathf.PI * timeOfDay) / 12.0F);
+        float cosPi12Timeofday = Mathf.Cos((Mathf.PI * timeOfDay) / 12.0F);
         // theta is measured from the vertical: pi/2 minus the solar altitude below.
-        float theta = ((float)System.Math.PI / 2.0F) - Mathf.Asin(sinLat * sinAngle - cosLat * cosAngle * cosPi12Timeofday);
+        float theta = (Mathf.PI / 2.0F) - Mathf.Asin(sinLat * sinAngle - cosLat * cosAngle * cosPi12Timeofday);
         float phi = Mathf.Atan((-cosAngle * sinPi12Timeofday) / (cosLat * sinAngle - sinLat * cosAngle * cosPi12Timeofday));
         float v1 = -cosAngle * sinPi12Timeofday;
         float v2 = -(cosLat * sinAngle + sinLat * cosAngle * cosPi12Timeofday);
@@ -387,11 +387,11 @@ public class C_SunManager : MonoBehaviour
         float extMol;
         // zenithAngle maps theta in radians onto a 93.885-degree-based scale; theta 0 gives
         // 93.885.
-        float zenithAngle = (float)(93.885F - ((m_fTheta / Mathf.PI) * 162.0F));
+        float zenithAngle = 93.885F - ((m_fTheta / Mathf.PI) * 162.0F);
         float opticalAirMass = 1.0f / (Mathf.Cos(m_fTheta) + 0.15f * Mathf.Pow(zenithAngle, -1.253f));
         for (int i = 0; i < 3; i++)
         {
-            extMol = Mathf.Exp(-opticalAirMass * 0.0087350001f * ((1 - m_vDirection.y) * rayleighLevel) * Mathf.Pow(wavelength[i], -4.08F));
+            extMol = Mathf.Exp(-opticalAirMass * 0.008735f * ((1 - m_vDirection.y) * rayleighLevel) * Mathf.Pow(wavelength[i], -4.08F));
             float extAer = 1.3f;
             // A negative air mass means the sun is past the horizon, so no light gets through for
             // that wavelength.

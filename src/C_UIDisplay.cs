@@ -81,7 +81,7 @@ public class C_UIDisplay : MonoBehaviour {
 			// Voice cues fire as the fade-in passes 0.4, 0.6, 0.8 and 1.0; m_CountDown moves 0, 3,
 			// 4, 5 so each cue plays once, and a step is skipped only if a frame jumps past two
 			// thresholds.
-			if ((float)C_ScreenFader.m_Instance.m_FadeTimer >= 0.4 && m_CountDown == 0)
+			if (C_ScreenFader.m_Instance.m_FadeTimer >= 0.4 && m_CountDown == 0)
 			{
 				GameObject clone; 
 				clone = Instantiate(m_pTempSound, transform.position, Quaternion.identity) as GameObject;
@@ -89,7 +89,7 @@ public class C_UIDisplay : MonoBehaviour {
 				m_CountDown = 3;
 			}
 			
-			if ((float)C_ScreenFader.m_Instance.m_FadeTimer >= 0.6 && m_CountDown == 3)
+			if (C_ScreenFader.m_Instance.m_FadeTimer >= 0.6 && m_CountDown == 3)
 			{
 				GameObject clone; 
 				clone = Instantiate(m_pTempSound, transform.position, Quaternion.identity) as GameObject;
@@ -97,7 +97,7 @@ public class C_UIDisplay : MonoBehaviour {
 				m_CountDown = 4;
 			}
 			
-			if ((float)C_ScreenFader.m_Instance.m_FadeTimer >= 0.8 && m_CountDown == 4)
+			if (C_ScreenFader.m_Instance.m_FadeTimer >= 0.8 && m_CountDown == 4)
 			{
 				GameObject clone; 
 				clone = Instantiate(m_pTempSound, transform.position, Quaternion.identity) as GameObject;
@@ -105,7 +105,7 @@ public class C_UIDisplay : MonoBehaviour {
 				m_CountDown = 5;
 			}	
 			
-			if ((float)C_ScreenFader.m_Instance.m_FadeTimer >= 1.0 && m_CountDown == 5)
+			if (C_ScreenFader.m_Instance.m_FadeTimer >= 1.0 && m_CountDown == 5)
 			{
 				GameObject clone; 
 				clone = Instantiate(m_pTempSound, transform.position, Quaternion.identity) as GameObject;
@@ -114,7 +114,7 @@ public class C_UIDisplay : MonoBehaviour {
 			}				
 			
 			// Input stays off every frame until the fade finishes, then startup ends for good.
-			if ((float)C_ScreenFader.m_Instance.m_FadeTimer >= 1.0)
+			if (C_ScreenFader.m_Instance.m_FadeTimer >= 1.0)
 			{
 				m_StartingUp = false;
 				m_pFPSInputController.m_Active = true;
@@ -124,7 +124,7 @@ public class C_UIDisplay : MonoBehaviour {
 		
 		float scale = C_VoxChunkLocalGenerator.m_Instance.m_Scale;
 		
-		float percComplete = ((Transform)m_pC_AlignmentTracker.GetComponent<Transform>()).position.z - C_VoxChunkLocalGenerator.m_Instance.m_NextSwop * scale;
+		float percComplete = m_pC_AlignmentTracker.GetComponent<Transform>().position.z - C_VoxChunkLocalGenerator.m_Instance.m_NextSwop * scale;
 		percComplete /= scale * C_VoxChunkLocalGenerator.m_Instance.m_TransitionSize;
 
 		// Clamped so the progress stays in 0 to 1 before and after the transition span.
