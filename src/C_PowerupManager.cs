@@ -90,11 +90,11 @@ public class C_PowerupManager : MonoBehaviour
 			// passes, 1250 does not. The float comparison needs exact values.
 			dif = dif/m_PowerUpSpacing;
 			
-			float crazycampos = (int)dif;
-			crazycampos = crazycampos*m_PowerUpSpacing;
+			float roundedZ = (int)dif;
+			roundedZ = roundedZ*m_PowerUpSpacing;
 			dif = dif*m_PowerUpSpacing;
 			
-			if (  crazycampos == dif  )
+			if (  roundedZ == dif  )
 			{
 				GameObject tempgob;
 				

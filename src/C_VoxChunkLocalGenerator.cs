@@ -116,12 +116,12 @@ public class C_VoxChunkLocalGenerator : MonoBehaviour {
 		Vector3 chunkDimensions = new Vector3 (m_ChunkSideSize, m_ChunkHeight, m_ChunkSideSize);
 
 		m_WhichLayerNext = UnityEngine.Random.Range (0, 9);
-		Vector3 wop = new Vector3 (0, 0, UnityEngine.Random.Range (0, 1000));
+		Vector3 chunkPos = new Vector3 (0, 0, UnityEngine.Random.Range (0, 1000));
 
 		// if the first chunk exists rebuild it
 
 		if (firstChunk != null) {
-						firstChunk.GetComponent<C_VoxChunkMenu> ().Build (chunkDimensions, wop, m_Scale);
+						firstChunk.GetComponent<C_VoxChunkMenu> ().Build (chunkDimensions, chunkPos, m_Scale);
 		
 				}
 
@@ -310,13 +310,13 @@ public class C_VoxChunkLocalGenerator : MonoBehaviour {
 								spawnpos.x = 500;
 								spawnpos.y = 350;
 						
-								GameObject pMallet = Instantiate(m_pGate, spawnpos, Quaternion.identity) as GameObject;
-								pMallet.name = "Gate";
+								GameObject pGate = Instantiate(m_pGate, spawnpos, Quaternion.identity) as GameObject;
+								pGate.name = "Gate";
 						
-								pMallet.transform.localScale = new Vector3(600,500,1);
+								pGate.transform.localScale = new Vector3(600,500,1);
 						
 								// The gate is parented to the chunk so it is destroyed with it.
-								pMallet.transform.parent = gob.transform;
+								pGate.transform.parent = gob.transform;
 							}
 				}
 				else
